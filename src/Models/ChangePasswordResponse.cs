@@ -1,0 +1,17 @@
+namespace GarbeRo.Models
+{
+	/// <summary>
+	/// result flags success. error and responseMessage carry text from the server.
+	/// </summary>
+	public class ChangePasswordResponse
+	{
+        public string error { get; set; }
+
+        public bool result { get; set; }
+
+        public string responseMessage { get; set; }
+
+        public int resultCode { get; set; }
+
+    }
+}
