@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using GarbeRo.Container;
 using GarbeRo.Helper;
-using GarbeRo.Services.GeneralService;
 using GarbeRo.Services.NavigationService;
 using GarbeRo.Services.WebService;
 using Matcha.BackgroundService;

@@ -1,5 +1,4 @@
 using GarbeRo.Container;
-using GarbeRo.Service.Services;
 using Matcha.BackgroundService;
 using System;
 using System.Threading.Tasks;

@@ -166,5 +166,36 @@ namespace GarbeRo.ViewModels
             await NavigationService.NavigateToAsync<ChangePasswordViewModel>();
         }
 
+        /// <summary>
+        /// Ends the session on the server; whatever it answers, the session is cleared here and login is
+        /// shown. Runs on the main thread, as the idle check calls it from the background.
+        /// </summary>
+        public Task LogOut()
+        {
+            return Device.InvokeOnMainThreadAsync(async () =>
+            {
+                string appName = "";
+                string appSecret = "";
+                if (Device.RuntimePlatform == "iOS")
+                {
+                    appName = AppConfig.AppNameiOS;
+                    appSecret = AppConfig.AppSecretiOS;
+                }
+                else if (Device.RuntimePlatform == "Android")
+                {
+                    appName = AppConfig.AppNameAndroid;
+                    appSecret = AppConfig.AppSecretAndroid;
+                }
+                var request = new LogoutRequest(AppConfig.DeviceID, appName, appSecret, AppConfig.Version, AppConfig.AppVersion, AppConfig.MinorVersion,
+                    Preferences.Get("sessionLogin", ""), Preferences.Get("caregiverID", 0));
+                dialogService.ShowLoading();
+                await TryExecuteWithLoadingIndicatorsAsync(loginService.Logout(request));
+                dialogService.HideLoading();
+                Preferences.Set("sessionLogin", string.Empty);
+                Preferences.Set("IdleTime", string.Empty);
+                await NavigationService.NavigateToAsync<LoginViewModel>();
+            });
+        }
+
     }
 }

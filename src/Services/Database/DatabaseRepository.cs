@@ -1,5 +1,4 @@
 using GarbeRo.Models;
-using GarbeRo.ViewModels.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
