@@ -40,20 +40,13 @@ namespace GarbeRo.Services.Database
             await conn.InsertAsync(data);
         }
 
+        /// <summary>
+        /// Updates every row with this admission ID; the payer ID and other rows stay as they are.
+        /// </summary>
         public async Task updatePatient(string _patientName, string _dob, string _gender, string _admissionId, DateTime _date)
         {
-
-            AddPatientDB data = new AddPatientDB
-            {
-                patientName = _patientName,
-                dob = _dob,
-                admissionId = _admissionId,
-                gender = _gender,
-                date = _date
-
-            };
-
-            await conn.UpdateAsync (data);
+            await conn.ExecuteAsync("UPDATE AddPatientDB SET patientName = ?, dob = ?, gender = ?, date = ? WHERE admissionId = ?",
+                _patientName, _dob, _gender, _date, _admissionId);
         }
 
         public async Task deletePatient(string _admissonId)
