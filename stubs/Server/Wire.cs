@@ -5,6 +5,14 @@ using System.Text.Json;
 
 namespace GarbeRo.Stubs.Server
 {
+    /// <summary>The outcome fields of the answers that carry a result code.</summary>
+    public class Answer
+    {
+        public bool result { get; set; }
+        public string error { get; set; }
+        public int resultCode { get; set; }
+    }
+
     public class UserSignINRequest
     {
         public string deviceID { get; set; }
@@ -15,13 +23,10 @@ namespace GarbeRo.Stubs.Server
         public int platformTypeID { get; set; }
     }
 
-    public class UserSignINResponse
+    public class UserSignINResponse : Answer
     {
         public string sessionID { get; set; }
-        public string error { get; set; }
-        public bool result { get; set; }
         public int uniqueMobileID { get; set; }
-        public int resultCode { get; set; }
     }
 
     public class UserRegistrationRequest
@@ -46,14 +51,11 @@ namespace GarbeRo.Stubs.Server
         public int platformTypeID { get; set; }
     }
 
-    public class UserRegistrationResponse
+    public class UserRegistrationResponse : Answer
     {
         public int statusID { get; set; }
         public string responseMessage { get; set; }
-        public int resultCode { get; set; }
         public int uniqueMobileID { get; set; }
-        public string error { get; set; }
-        public bool result { get; set; }
     }
 
     public class RecoveryPasswordRequest
@@ -96,19 +98,16 @@ namespace GarbeRo.Stubs.Server
         public string oldPassword { get; set; }
     }
 
-    public class ChangePasswordResponse
+    public class ChangePasswordResponse : Answer
     {
-        public string error { get; set; }
-        public bool result { get; set; }
         public string responseMessage { get; set; }
-        public int resultCode { get; set; }
     }
 
     public class UserinfoRequest : SessionRequest
     {
     }
 
-    public class UserInfoResponse
+    public class UserInfoResponse : Answer
     {
         public string firstName { get; set; }
         public string lastName { get; set; }
@@ -117,9 +116,6 @@ namespace GarbeRo.Stubs.Server
         public string dob { get; set; }
         public string email { get; set; }
         public string phoneNumber { get; set; }
-        public string error { get; set; }
-        public bool result { get; set; }
-        public int resultCode { get; set; }
     }
 
     public class EditProfileRequest : SessionRequest
@@ -131,26 +127,20 @@ namespace GarbeRo.Stubs.Server
         public string phoneNumber { get; set; }
     }
 
-    public class EditProfileResponse
+    public class EditProfileResponse : Answer
     {
         public int statusID { get; set; }
         public string responseMessage { get; set; }
-        public int resultCode { get; set; }
         public int uniqueMobileID { get; set; }
-        public string error { get; set; }
-        public bool result { get; set; }
     }
 
     public class GetPickListRequest : SessionRequest
     {
     }
 
-    public class GetPickListResponse
+    public class GetPickListResponse : Answer
     {
         public List<PatientList> patientList { get; set; }
-        public bool result { get; set; }
-        public string error { get; set; }
-        public int resultCode { get; set; }
     }
 
     public class PatientList
@@ -185,11 +175,8 @@ namespace GarbeRo.Stubs.Server
         public string appUrl { get; set; }
     }
 
-    public class EditPicklistResponse
+    public class EditPicklistResponse : Answer
     {
-        public bool result { get; set; }
-        public string error { get; set; }
-        public int resultCode { get; set; }
     }
 
     public class AdmissonIDRequest : SessionRequest
