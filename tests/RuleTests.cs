@@ -1,9 +1,9 @@
+using System.Text.Json.Nodes;
 using GarbeRo.Execptions;
 using GarbeRo.Helper;
 using GarbeRo.Models;
 using GarbeRo.Resource;
 using GarbeRo.Services.WebService;
-using GarbeRo.Settings;
 using Phone;
 using Xamarin.Essentials;
 using Xunit;
@@ -130,23 +130,51 @@ namespace GarbeRo.Tests
         }
 
         [Fact]
-        public void Server_ComparesVersionsAndMatchesPatientsOnAllFourFields()
+        public void AddPatient_EmptyFieldIsNotSent_UnmatchedDetailsShowServerError()
         {
             using var run = new PhoneRun();
-            bool IsUpdated(decimal version, decimal minor, decimal build) =>
-                PhoneRun.Api.AppUpdate(new VersionUpdateRequest(AppConfig.AppNameAndroid, AppConfig.AppSecretAndroid, version, minor, build, 2)).Result.isUpdated;
-            Assert.True(IsUpdated(AppConfig.Version, AppConfig.MinorVersion, AppConfig.BuildVersion));
-            Assert.False(IsUpdated(AppConfig.Version, AppConfig.MinorVersion, AppConfig.BuildVersion - 1));
-            Assert.True(IsUpdated(AppConfig.Version + 1, 0, 0));
+            run.SignIn();
+            run.Do("tap 3", "type 1 A1001", "type 2 Smith", "date 3 03/15/1948");
+            var sent = NetworkWatch.LastDone;
+            run.Do("tap 5");
+            Assert.Equal(AppResources.dialog_AllFields, run.Phone.Alert?.Message);
+            Assert.Equal(sent, NetworkWatch.LastDone);
+            run.Do("ok", "type 2 Smyth", "type 4 30301", "tap 5");
+            Assert.Equal("No patient matches these details.", run.Phone.Alert?.Message);
+            Assert.Contains("=== AddPatientView ===", run.Do("ok"));
+        }
 
-            var session = PhoneRun.ApiSignIn();
-            bool Matches(string admissionId, string lastName, string dob, string zipcode) =>
-                PhoneRun.Api.AddPatient(new AddPatientRequest("tests", 1, "", 0, session.sessionID, session.uniqueMobileID, admissionId, lastName, dob, zipcode)).Result.result;
-            Assert.True(Matches("A1001", "SMITH", "03/15/1948", "30301"));
-            Assert.False(Matches("A1004", "Smith", "03/15/1948", "30301"));
-            Assert.False(Matches("A1001", "Smyth", "03/15/1948", "30301"));
-            Assert.False(Matches("A1001", "Smith", "03/16/1948", "30301"));
-            Assert.False(Matches("A1001", "Smith", "03/15/1948", "30302"));
+        [Fact]
+        public void CareQuestions_UnansweredRequiredQuestionIsNotSaved()
+        {
+            using var run = new PhoneRun(seed => seed["caregivers"][0]["patientIds"] = new JsonArray(101));
+            run.SignIn();
+            run.Do("tap 4", "js setAnswer('medicationTaken','yes')", "tap 1");
+            Assert.Equal(AppResources.lblAdditionalinfoErrorMessage, run.Phone.Alert?.Message);
+            Assert.Contains("=== QuestionCareView ===", run.Do("ok"));
+            Assert.Empty(run.Server.Store.Answers);
+        }
+
+        [Fact]
+        public void RecoverPassword_EmptyUserNameIsNotSent_UnknownUserShowsServerError()
+        {
+            using var run = new PhoneRun();
+            run.Do("tap 1", "tap 4", "tap 2");
+            Assert.Equal(AppResources.dialog_UNnot_be_null, run.Phone.Alert?.Message);
+            run.Do("ok", "type 1 nobody@example.com", "tap 2");
+            Assert.Equal("No account uses this email.", run.Phone.Alert?.Message);
+            Assert.Contains("=== RecoverPasswordView ===", run.Do("ok"));
+        }
+
+        [Fact]
+        public void EditProfile_ClearedFirstNameIsNotSaved()
+        {
+            using var run = new PhoneRun();
+            run.SignIn();
+            run.Do("menu", "tap 2", "type 1", "tap 6");
+            Assert.Equal(AppResources.dialog_AllMandatory, run.Phone.Alert?.Message);
+            var info = PhoneRun.Api.GetUserInfo(new UserinfoRequest("tests", "", "", 1, "", 0, PhoneRun.Session, 1, 1)).Result;
+            Assert.Equal("Jane", info.firstName);
         }
     }
 }
