@@ -1,8 +1,10 @@
+using System.Diagnostics;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using GarbeRo.Models;
 using GarbeRo.Settings;
 using GarbeRo.Views;
+using Phone;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -139,6 +141,23 @@ namespace GarbeRo.Tests
             using var run = new PhoneRun(seed => seed["publishedVersion"]["buildVersion"] = AppConfig.BuildVersion + 1);
             Assert.Equal("Update", run.Phone.Alert?.Accept);
             Assert.Contains("Browser opens: https://play.google.com/store/apps/details?id=com.quarenix.caregiver", run.Do("Update"));
+
+            // Cancel closes the app: the phone stand-in, started as its own process, ends.
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var argument in new[] { typeof(PhoneHost).Assembly.Location, "--server", run.Server.BaseUrl, "--data", Path.Combine(run.Folder, "cancelled") })
+            {
+                start.ArgumentList.Add(argument);
+            }
+            using var cancelled = Process.Start(start);
+            cancelled.BeginOutputReadLine();
+            cancelled.BeginErrorReadLine();
+            cancelled.StandardInput.WriteLine("cancel");
+            var closed = cancelled.WaitForExit(30000);
+            if (!closed)
+            {
+                cancelled.Kill(true);
+            }
+            Assert.True(closed);
         }
 
         [Fact]

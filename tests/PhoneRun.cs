@@ -46,6 +46,8 @@ namespace GarbeRo.Tests
 
         public string ServerConsole => serverConsole.ToString();
 
+        public string Folder => folder;
+
         public static ILoginService Api => new LoginService(new RequestProvider());
 
         /// <summary>Runs the commands in turn and returns the last screen.</summary>

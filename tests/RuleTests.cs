@@ -42,13 +42,15 @@ namespace GarbeRo.Tests
             Assert.Equal(AppResources.dialog_Password, run.Phone.Alert?.Message);
             run.Do("ok", "type 4 Secret123", "type 5 Secret124", "tap 10");
             Assert.Equal(AppResources.dialog_CNFPAssword, run.Phone.Alert?.Message);
-            run.Do("ok", "type 5 Secret123", "tap 10");
+            run.Do("ok", "type 5 Secret123", "type 7 12-3", "tap 10");
+            Assert.Equal(AppResources.dialog_SSN, run.Phone.Alert?.Message);
+            run.Do("ok", "type 7", "tap 10");
             Assert.Contains("already", run.Phone.Alert?.Message);
             Assert.Contains("=== SignUpPageView ===", run.Do("ok"));
         }
 
         [Fact]
-        public void ChangePassword_ChecksFieldsThenServerRefusesWrongCurrentPassword()
+        public void ChangePassword_ChecksFieldsThenServerRefusesWrongCurrentPasswordOrCannotBeReached()
         {
             using var run = new PhoneRun();
             run.SignIn();
@@ -61,6 +63,10 @@ namespace GarbeRo.Tests
             run.Do("ok", "type 3 Changed123", "tap 4");
             Assert.Equal("The current password is wrong.", run.Phone.Alert?.Message);
             Assert.True(PhoneRun.ApiSignIn().result);
+            run.Do("ok");
+            run.Server.App.StopAsync().Wait();
+            run.Do("tap 4");
+            Assert.Equal(AppResources.dialog_internet, run.Phone.Alert?.Message);
         }
 
         [Fact]
@@ -145,18 +151,22 @@ namespace GarbeRo.Tests
         }
 
         [Fact]
-        public void CareQuestions_UnansweredRequiredQuestionIsNotSaved()
+        public void CareQuestions_UnansweredOrUnloadedFormIsNotSaved()
         {
             using var run = new PhoneRun(seed => seed["caregivers"][0]["patientIds"] = new JsonArray(101));
             run.SignIn();
             run.Do("tap 4", "js setAnswer('medicationTaken','yes')", "tap 1");
             Assert.Equal(AppResources.lblAdditionalinfoErrorMessage, run.Phone.Alert?.Message);
             Assert.Contains("=== QuestionCareView ===", run.Do("ok"));
+            run.Do("tap 2");
+            run.Server.App.StopAsync().Wait();
+            run.Do("tap 4", "tap 1");
+            Assert.Equal(AppResources.lblAdditionalinfoErrorMessage, run.Phone.Alert?.Message);
             Assert.Empty(run.Server.Store.Answers);
         }
 
         [Fact]
-        public void RecoverPassword_EmptyUserNameIsNotSent_UnknownUserShowsServerError()
+        public void RecoverPassword_EmptyUserNameIsNotSent_UnknownUserOrNoConnectionIsShown()
         {
             using var run = new PhoneRun();
             run.Do("tap 1", "tap 4", "tap 2");
@@ -164,15 +174,21 @@ namespace GarbeRo.Tests
             run.Do("ok", "type 1 nobody@example.com", "tap 2");
             Assert.Equal("No account uses this email.", run.Phone.Alert?.Message);
             Assert.Contains("=== RecoverPasswordView ===", run.Do("ok"));
+            run.Server.App.StopAsync().Wait();
+            run.Do("tap 2");
+            Assert.Equal(AppResources.dialog_internet, run.Phone.Alert?.Message);
+            Assert.Contains("=== RecoverPasswordView ===", run.Do("ok"));
         }
 
         [Fact]
-        public void EditProfile_ClearedFirstNameIsNotSaved()
+        public void EditProfile_ClearedFirstNameOrBadSsnIsNotSaved()
         {
             using var run = new PhoneRun();
             run.SignIn();
             run.Do("menu", "tap 2", "type 1", "tap 6");
             Assert.Equal(AppResources.dialog_AllMandatory, run.Phone.Alert?.Message);
+            run.Do("ok", "type 1 Janet", "type 3 12-3", "tap 6");
+            Assert.Equal(AppResources.dialog_SSN, run.Phone.Alert?.Message);
             var info = PhoneRun.Api.GetUserInfo(new UserinfoRequest("tests", "", "", 1, "", 0, PhoneRun.Session, 1, 1)).Result;
             Assert.Equal("Jane", info.firstName);
         }

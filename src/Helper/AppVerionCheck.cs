@@ -5,7 +5,6 @@ using GarbeRo.Services.Login;
 using GarbeRo.Settings;
 using System;
 using System.Globalization;
-using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -51,7 +50,7 @@ namespace GarbeRo.Helper
                 // entirely.
                 if (!IsUpdate.isUpdated)
                 {
-                    // Returns true for the update button and false for cancel.
+                    // Returns true for the update button and false for cancel, which closes the app.
                     var shouldUpdate = await Application.Current.MainPage.DisplayAlert(AppResources.alert_title, AppResources.force_update, AppResources.update_bttn, AppResources.cancel_bttn);
                     if (shouldUpdate)
                     {
@@ -59,7 +58,7 @@ namespace GarbeRo.Helper
                     }
                     else
                     {
-                        Thread.CurrentThread.Abort();
+                        Environment.Exit(0);
                     }
                 }
             }

@@ -138,11 +138,16 @@ namespace GarbeRo.ViewModels
             var request = new ChangePasswordRequest(deviceID, appName, appSecret, appVersion, version, minorVersion, sessionID, unquieMobileID, newPassword, oldPassword, buildVersion);
             var result = await TryExecuteWithLoadingIndicatorsAsync(loginService.ChangePassword(request));
             dialogService.HideLoading();
-            // Result code -6 sends the user to login, but the code below still runs and may
-            // navigate again.
+            if (result.IsError || result.Value == null)
+            {
+                await Application.Current.MainPage.DisplayAlert(AppResources.change_passtitle, AppResources.dialog_internet, AppResources.label_ok);
+                return;
+            }
+            // Result code -6 sends the user to login and ends here.
             if (result.Value.resultCode == -6)
             {
                 await NavigationService.NavigateToAsync<LoginViewModel>();
+                return;
             }
             if (result.Value.result)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using GarbeRo.Behaviors;
 using GarbeRo.Models;
 using GarbeRo.Services.Dialog;
 using GarbeRo.Services.Login;
@@ -98,6 +99,11 @@ namespace GarbeRo.ViewModels
                     await dialogService.ShowAlertAsync(AppResources.editprofile_label, AppResources.dialog_AllMandatory, AppResources.label_ok);
                     return;
                 }
+                if (!SSNValidationBehavior.IsValid(SSNumber))
+                {
+                    await dialogService.ShowAlertAsync(AppResources.editprofile_label, AppResources.dialog_SSN, AppResources.label_ok);
+                    return;
+                }
                
             }
             catch (System.NullReferenceException)
@@ -136,8 +142,7 @@ namespace GarbeRo.ViewModels
             // An empty social security number becomes "0", which the request below sends as null.
             if(SSNumber=="")
                  SSNumber="0";
-            // Convert.ToInt32 throws on text that is not a whole number in the Int32 range, and
-            // returns 0 for null.
+            // saveProfile let through only empty, null (read as 0) or 4-digit text.
             int? ssnum = Convert.ToInt32(SSNumber);
             int parsedValue = -1;
             // Gender id -1 is sent when no gender is selected.
@@ -159,10 +164,11 @@ namespace GarbeRo.ViewModels
                 return;
 
             }
-            // Result code -6 sends the user to login, but the status check below still runs.
+            // Result code -6 sends the user to login and ends here.
             if (result.Value.resultCode == -6)
             {
                 await NavigationService.NavigateToAsync<LoginViewModel>();
+                return;
             }
             // Only status id 1 counts as a saved profile.
             if (result.Value.statusID == 1)
@@ -200,6 +206,7 @@ namespace GarbeRo.ViewModels
             dialogService.HideLoading();
             if (result.IsError || result.Value == null)
             {
+               await dialogService.ShowAlertAsync(AppResources.editprofile_label, AppResources.dialog_internet, AppResources.label_ok);
                return ;
 
             }

@@ -71,8 +71,12 @@ namespace GarbeRo.ViewModels
 
                 var response = await TryExecuteWithLoadingIndicatorsAsync(loginService.RecoverPassword(requestApi));
                 dialogService.HideLoading();
-                // Reads response.Value with no null check. A failed call that leaves Value null
-                // throws here, after the loading indicator is hidden.
+                // A failed call leaves Value null and shows the internet-problem text.
+                if (response.IsError || response.Value == null)
+                {
+                    await dialogService.ShowAlertAsync(AppResources.forgot_password, AppResources.dialog_internet, AppResources.label_ok);
+                    return;
+                }
                 if (response.Value.result)
                 {
                     await NavigationService.NavigateToAsync<LoginViewModel>();

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using GarbeRo.Behaviors;
 using GarbeRo.Models;
 using GarbeRo.Services.Login;
 using GarbeRo.Settings;
@@ -100,6 +101,11 @@ namespace GarbeRo.ViewModels
             if (Password != ConfirmPassword)
             {
                 await dialogService.ShowAlertAsync(AppResources.signup_bttn, AppResources.dialog_CNFPAssword, AppResources.label_ok);
+                return;
+            }
+            if (!SSNValidationBehavior.IsValid(SSNumber))
+            {
+                await dialogService.ShowAlertAsync(AppResources.signup_bttn, AppResources.dialog_SSN, AppResources.label_ok);
                 return;
             }
 

@@ -59,7 +59,7 @@ namespace GarbeRo.Views
                     else
                     {
                          
-                        await Application.Current.MainPage.DisplayAlert(Resource.AppResources.lblCareInsightQuestion, admissonIDResponse.errorMessage.ToString(), Resource.AppResources.label_ok);
+                        await Application.Current.MainPage.DisplayAlert(Resource.AppResources.lblCareInsightQuestion, admissonIDResponse.errorMessage?.ToString(), Resource.AppResources.label_ok);
 
                     }
                 }
@@ -73,10 +73,10 @@ namespace GarbeRo.Views
         private async void Save_Clicked (System.Object sender, System.EventArgs e)
         {
             // The form script returns the literal string "Error" when its answers cannot be
-            // collected.
+            // collected, and null when it yields nothing (for example when the page did not load).
             String response = await WebView_question.EvaluateJavaScriptAsync("getQuestionRendererResponses()");
 
-            if (response.ToString() == "Error")
+            if (response == null || response.ToString() == "Error")
             {
                 await DisplayAlert(Resource.AppResources.response_dialog, Resource.AppResources.lblAdditionalinfoErrorMessage, Resource.AppResources.label_ok);
             }
